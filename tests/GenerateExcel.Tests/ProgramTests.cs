@@ -1,5 +1,4 @@
 using NPOI.HSSF.UserModel;
-using NPOI.SS.UserModel;
 using System;
 using System.Globalization;
 using System.IO;
@@ -28,26 +27,10 @@ namespace GenerateExcel.Tests
             Directory.Delete(folder, true);
         }
 
-        private static void RunMain()
-        {
-            var main = Assembly.Load("GenerateExcel").GetType("GenerateExcel.Program")
-                .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
-            try
-            {
-                main.Invoke(null, new object[] { new string[0] });
-            }
-            catch (TargetInvocationException e)
-            {
-                throw e.InnerException;
-            }
-        }
-
-        private static void AssertRow(ISheet sheet, int index, params double[] values)
-        {
-            var row = sheet.GetRow(index);
-            for (var i = 0; i < values.Length; i++)
-                Assert.Equal(values[i], row.GetCell(i).NumericCellValue);
-        }
+        private static void RunMain() =>
+            Assembly.Load("GenerateExcel").GetType("GenerateExcel.Program")
+                .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { new string[0] });
 
         [Fact]
         public void WritesBothSheetsInAscendingJobCount()
@@ -61,17 +44,21 @@ namespace GenerateExcel.Tests
 
             using var file = File.OpenRead("out.xls");
             var workbook = new HSSFWorkbook(file);
-            foreach (var name in new[] { "ProcesingTime", "LastJobTime" })
+            var expected = new[]
             {
-                var header = workbook.GetSheet(name).GetRow(0);
+                ("ProcesingTime", new double[,] { { 10, 1.5, 1.25, 1.75, 1 }, { 20, 2.5, 2.25, 2.75, 2 } }),
+                ("LastJobTime", new double[,] { { 10, 11, 12, 13, 14 }, { 20, 21, 22, 23, 24 } })
+            };
+            foreach (var (name, rows) in expected)
+            {
+                var sheet = workbook.GetSheet(name);
                 Assert.Equal(new[] { "DEFAULT", "K MEANS", "ACA", "RANDOM" },
-                    new[] { 1, 2, 3, 4 }.Select(i => header.GetCell(i).StringCellValue));
-                Assert.Equal(2, workbook.GetSheet(name).LastRowNum);
+                    Enumerable.Range(1, 4).Select(i => sheet.GetRow(0).GetCell(i).StringCellValue));
+                Assert.Equal(2, sheet.LastRowNum);
+                for (var r = 0; r < 2; r++)
+                    for (var c = 0; c < 5; c++)
+                        Assert.Equal(rows[r, c], sheet.GetRow(r + 1).GetCell(c).NumericCellValue);
             }
-            AssertRow(workbook.GetSheet("ProcesingTime"), 1, 10, 1.5, 1.25, 1.75, 1);
-            AssertRow(workbook.GetSheet("ProcesingTime"), 2, 20, 2.5, 2.25, 2.75, 2);
-            AssertRow(workbook.GetSheet("LastJobTime"), 1, 10, 11, 12, 13, 14);
-            AssertRow(workbook.GetSheet("LastJobTime"), 2, 20, 21, 22, 23, 24);
         }
 
         [Fact]
@@ -79,7 +66,8 @@ namespace GenerateExcel.Tests
         {
             File.WriteAllText("out.xls", "earlier output");
 
-            Assert.Throws<IOException>(RunMain);
+            var error = Assert.Throws<TargetInvocationException>(RunMain);
+            Assert.IsAssignableFrom<IOException>(error.InnerException);
             Assert.Equal("earlier output", File.ReadAllText("out.xls"));
         }
     }
