@@ -45,11 +45,11 @@ namespace GenerateExcel
                 }
 
                 var lastJobSheet = workbook.CreateSheet("LastJobTime");
-                var row2 = lastJobSheet.CreateRow(0);
-                row2.CreateCell(1).SetCellValue("DEFAULT");
-                row2.CreateCell(2).SetCellValue("K MEANS");
-                row2.CreateCell(3).SetCellValue("ACA");
-                row2.CreateCell(4).SetCellValue("RANDOM");
+                var lastJobRow = lastJobSheet.CreateRow(0);
+                lastJobRow.CreateCell(1).SetCellValue("DEFAULT");
+                lastJobRow.CreateCell(2).SetCellValue("K MEANS");
+                lastJobRow.CreateCell(3).SetCellValue("ACA");
+                lastJobRow.CreateCell(4).SetCellValue("RANDOM");
                 index = 1;
                 foreach (var data in defaultData)
                 {
